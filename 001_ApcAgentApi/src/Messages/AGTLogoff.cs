@@ -1,0 +1,31 @@
+using System;
+using ApcAgentApi.Enums;
+
+namespace ApcAgentApi.Messages
+{
+    /// <summary>
+    /// Message for logging user off from the Apc
+    /// </summary>
+    public class AGTLogoff : MessageBase
+    {
+        GenericMessage genericMesage;
+
+        /// <summary>
+        /// Creates the new message
+        /// </summary>
+        public AGTLogoff()
+        {
+            // This message takes no arguments and is only the header keyword.
+            genericMesage = new GenericMessage(MessageBase.HeaderKeyword);
+        }
+
+        /// <summary>
+        /// Used to get the string of the message
+        /// </summary>
+        /// <returns>String of the message</returns>
+        public override string GetMessageString()
+        {
+            return genericMesage.GetMessageString();
+        }
+    }
+}
