@@ -18,7 +18,7 @@ namespace ApcAgentApi.Messages
         {
             // The job name is the only argument, so a null or empty name is passed through to the
             // generic message unchanged.
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { jobname });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { jobname });
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace ApcAgentApi.Messages
         public AGTGetScreen(string jobname)
         {
             // The job name is the only argument and is passed through unchanged.
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { jobname });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { jobname });
         }
 
         /// <summary>

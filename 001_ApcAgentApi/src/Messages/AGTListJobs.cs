@@ -16,7 +16,7 @@ namespace ApcAgentApi.Messages
         public AGTListJobs()
         {
             // The request always carries the literal argument "A".
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { "A" });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { "A" });
         }
 
         /// <summary>

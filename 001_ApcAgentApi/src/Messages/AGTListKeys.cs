@@ -20,11 +20,11 @@ namespace ApcAgentApi.Messages
             // empty-string argument. In the plain form, the message is only the header.
             if (!arbitrary)
             {
-                genericMesage = new GenericMessage(MessageBase.HeaderKeyword);
+                genericMesage = new GenericMessage(this.HeaderKeyword);
             }
             else
             {
-                genericMesage = new GenericMessage(MessageBase.HeaderKeyword, true, new string[] { "" });
+                genericMesage = new GenericMessage(this.HeaderKeyword, true, new string[] { "" });
             }
         }
 

@@ -16,7 +16,7 @@ namespace ApcAgentApi.Messages
         public AGTListScreens()
         {
             // The request always carries the literal argument "O".
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { "O" });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { "O" });
         }
 
         /// <summary>

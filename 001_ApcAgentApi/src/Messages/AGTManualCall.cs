@@ -17,7 +17,7 @@ namespace ApcAgentApi.Messages
         public AGTManualCall(string phoneNo)
         {
             // The phone number is the only argument and is passed through unchanged.
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { phoneNo });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { phoneNo });
         }
 
         /// <summary>

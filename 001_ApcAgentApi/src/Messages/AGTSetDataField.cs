@@ -17,7 +17,7 @@ namespace ApcAgentApi.Messages
         public AGTSetDataField(string dataField)
         {
             // The order is fixed: the literal "O", then the field name.
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { "O", dataField });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { "O", dataField });
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace ApcAgentApi.Messages
         {
             // The unit value is sent as the only argument, in the form given; this class does not
             // check or trim it.
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { unitValue });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { unitValue });
         }
 
         /// <summary>

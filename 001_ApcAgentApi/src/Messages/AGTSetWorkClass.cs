@@ -18,7 +18,7 @@ namespace ApcAgentApi.Messages
         {
             // The wire value is the StringValue attribute of the enum member; a member without
             // that attribute gives null.
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { workClass.GetStringValue() });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { workClass.GetStringValue() });
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace ApcAgentApi.Messages
         {
             // The phone number is passed as the single argument after the header keyword, and it
             // is passed as given.
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { phoneNo });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { phoneNo });
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace ApcAgentApi.Messages
         public AGTUpdateField(string dataFieldName, string dataFieldValue)
         {
             // The order is fixed: the literal "O", then the field name, then the value.
-            this.genericMesage = new GenericMessage(MessageBase.HeaderKeyword, new string[] { "O", dataFieldName, dataFieldValue });
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, new string[] { "O", dataFieldName, dataFieldValue });
         }
 
         /// <summary>
