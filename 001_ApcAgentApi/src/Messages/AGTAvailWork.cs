@@ -16,7 +16,7 @@ namespace ApcAgentApi.Messages
         public AGTAvailWork()
         {
             // This message takes no arguments and is only the header keyword.
-            this.genericMesage = new GenericMessage(this.HeaderKeyword);
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, null);
         }
 
         /// <summary>

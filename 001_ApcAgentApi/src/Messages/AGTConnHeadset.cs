@@ -17,7 +17,7 @@ namespace ApcAgentApi.Messages
         {
             // This message takes no arguments and is only the header keyword passed to the generic
             // message.
-            this.genericMesage = new GenericMessage(this.HeaderKeyword);
+            this.genericMesage = new GenericMessage(this.HeaderKeyword, null);
         }
 
         /// <summary>

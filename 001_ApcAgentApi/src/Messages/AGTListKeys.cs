@@ -20,7 +20,7 @@ namespace ApcAgentApi.Messages
             // empty-string argument. In the plain form, the message is only the header.
             if (!arbitrary)
             {
-                genericMesage = new GenericMessage(this.HeaderKeyword);
+                genericMesage = new GenericMessage(this.HeaderKeyword, null);
             }
             else
             {

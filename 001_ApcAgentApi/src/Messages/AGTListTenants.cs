@@ -13,7 +13,7 @@ namespace ApcAgentApi.Messages
         public AGTListTenants()
         {
             // This message takes no arguments and is only the header keyword.
-            genericMesage = new GenericMessage(this.HeaderKeyword);
+            genericMesage = new GenericMessage(this.HeaderKeyword, null);
         }
 
         /// <summary>

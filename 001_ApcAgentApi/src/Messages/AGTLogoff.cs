@@ -16,7 +16,7 @@ namespace ApcAgentApi.Messages
         public AGTLogoff()
         {
             // This message takes no arguments and is only the header keyword.
-            genericMesage = new GenericMessage(this.HeaderKeyword);
+            genericMesage = new GenericMessage(this.HeaderKeyword, null);
         }
 
         /// <summary>
