@@ -11,4 +11,8 @@ if [ ! -f cert.pem ] || [ ! -f key.pem ] || [ ! -f localhost.pfx ]; then
         -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1
 fi
 
+# cert-sync names its BTLS store files by subject: when an older localhost certificate is there, the
+# first run writes the new one and then deletes that same file as the old one's. The second run
+# finds the store without it and adds it again; when the store already has it, it changes nothing.
+cert-sync --user cert.pem
 cert-sync --user cert.pem
