@@ -22,20 +22,28 @@ namespace Tests
             return reply.Result;
         }
 
+        /// <summary>The thread that runs the callbacks: a handler added for it records it.</summary>
+        static Thread CallbackThread(TlsServer server, ApcApi api)
+        {
+            Thread callbackThread = null;
+            api.AddNotificationHandler("AGTThread", mo => callbackThread = Thread.CurrentThread);
+            server.Send(Message("AGTThread", 'N', "0", "M00000"));
+            Assert.True(SpinWait.SpinUntil(() => callbackThread != null, 5000));
+            return callbackThread;
+        }
+
         [Fact]
         public void ConnectingDeliversConnectionEstablishedOnTheNotificationThread()
         {
             using (TlsServer server = new TlsServer())
             using (ApcApi api = server.Connect())
             {
-                Thread callbackThread = null;
-                api.AddNotificationHandler("AGTThread", mo => callbackThread = Thread.CurrentThread);
-                server.Send(Message("AGTSTART", 'N', "0", "AGENT_STARTUP"), Message("AGTThread", 'N', "0", "M00000"));
+                server.Send(Message("AGTSTART", 'N', "0", "AGENT_STARTUP"));
 
                 Notification notification = server.NextNotification();
                 Assert.Equal(NotificationType.ConnectionEstablished, notification.NotificationType);
                 Assert.Null(notification.MessageOutput);
-                SpinWait.SpinUntil(() => callbackThread != null, 5000);
+                Thread callbackThread = CallbackThread(server, api);
                 Assert.Equal(ThreadPriority.Highest, callbackThread.Priority);
                 Assert.NotEqual(Thread.CurrentThread, callbackThread);
             }
@@ -154,10 +162,7 @@ namespace Tests
                 using (TlsServer server = new TlsServer())
                 {
                     ApcApi api = server.Connect();
-                    Thread callbackThread = null;
-                    api.AddNotificationHandler("AGTThread", mo => callbackThread = Thread.CurrentThread);
-                    server.Send(Message("AGTThread", 'N', "0", "M00000"));
-                    Assert.True(SpinWait.SpinUntil(() => callbackThread != null, 5000));
+                    Thread callbackThread = CallbackThread(server, api);
 
                     api.Dispose();
                     Assert.Null(server.ReadCommand());
