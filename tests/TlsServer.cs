@@ -29,7 +29,7 @@ namespace Tests
             accepted = Task.Run(() =>
             {
                 SslStream stream = new SslStream(listener.AcceptTcpClient().GetStream(), false);
-                stream.AuthenticateAsServer(new X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "localhost.pfx"), ""));
+                stream.AuthenticateAsServer(new X509Certificate2(Path.Combine(Path.GetDirectoryName(typeof(TlsServer).Assembly.Location), "localhost.pfx"), ""));
                 return stream;
             });
         }
