@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 using ApcAgentApi;
@@ -10,6 +11,9 @@ using static Dialer.Program;
 
 namespace Tests
 {
+    /// <summary>Runs alone, after the other classes: one test measures the process's CPU time.</summary>
+    [CollectionDefinition("ApcApi", DisableParallelization = true)]
+    [Collection("ApcApi")]
     public class ApcApiTests
     {
         const char ETB = '\u0017';
@@ -144,11 +148,28 @@ namespace Tests
                 Assert.True(handled.TryTake(out custom, 5000));
                 Assert.Equal("AGTCustomEvent", custom.MessageHeader.Keyword);
 
-                MessageOutput reply = Exchange(server, api, new AGTListJobs(), Message("AGTListJobs", 'R', "0", "M00000"));
+                MessageOutput reply = Exchange(server, api, new AGTListJobs(),
+                    Message("AGTListJobs", 'D', "0", "M00001", "O,job1,A"), Message("AGTListJobs", 'R', "0", "M00000"));
                 MessageOutput response;
                 Assert.True(handled.TryTake(out response, 5000));
                 Assert.Equal("AGTListJobs", response.MessageHeader.Keyword);
+                Assert.Equal(new[] { "O,job1,A" }, response.CommandOutput);
                 Assert.Same(MessageReturnCode.Complete, reply.MessageReturnCode);
+                Assert.Equal(new[] { "O,job1,A" }, reply.CommandOutput);
+            }
+        }
+
+        [Fact]
+        public void ReadingEndsWhenTheDialerClosesTheConnection()
+        {
+            TlsServer server = new TlsServer();
+            using (ApcApi api = server.Connect())
+            {
+                server.Dispose();
+                Thread.Sleep(500);
+                TimeSpan cpu = Process.GetCurrentProcess().TotalProcessorTime;
+                Thread.Sleep(1000);
+                Assert.True(Process.GetCurrentProcess().TotalProcessorTime - cpu < TimeSpan.FromMilliseconds(500));
             }
         }
 

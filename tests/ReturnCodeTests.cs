@@ -23,8 +23,11 @@ namespace Tests
         public void WireTextConvertsToEnums()
         {
             Assert.Equal(MessageType.Response, "R".GetMessageType());
+            Assert.Equal(MessageType.UnknownCode, "X".GetMessageType());
             Assert.Equal(CommandStatus.Fail, "1".GetCommandStatusType());
+            Assert.Equal(CommandStatus.UnknownCode, "2".GetCommandStatusType());
             Assert.Equal(AgentFieldDataFormat.Decimal, "$".GetAgentFieldDataFormat());
+            Assert.Equal(AgentFieldDataFormat.UnknownCode, "X".GetAgentFieldDataFormat());
             Assert.Equal(AgentKeyTypeArbitrary.Moflashb, "MOFLASH_B".GetAgentKeyTypeArbitrary());
             Assert.Equal(AgentKeyType.CallComplete, "call_complete".GetAgentKeyType());
             Assert.Equal(AgentKeyType.UnknownCode, "no_such_key".GetAgentKeyType());

@@ -103,8 +103,9 @@ namespace ApcAgentApi
             // Notification callbacks run on this thread, so application code never runs inside the
             // socket receive path or under gotDataInProgress.
             notificationCallbackThread = new Thread(notificationCallbackThreadMethod);
-            // Copies the creator's UI culture so culture-dependent formatting in callbacks matches
-            // the calling thread.
+            // Copies the creator's culture and UI culture so culture-dependent formatting in
+            // callbacks matches the calling thread.
+            notificationCallbackThread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
             notificationCallbackThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
             notificationCallbackThread.Priority = ThreadPriority.Highest;
             notificationCallbackThread.Start();
@@ -324,14 +325,12 @@ namespace ApcAgentApi
                 {
                 
                     // Every matching response handler gets the same buffered records, because the
-                    // list is cleared only after the loop ends. After the first match the loop
-                    // passes null, so later handlers get no CommandOutput.
+                    // list is cleared only after the reply below has taken them too.
                     foreach (CallbackInfo<MessageOutput> messageInfo in messageResponseHandlers)
                     {
                         if (message.Header.Type == MessageType.Response && message.Header.Keyword == messageInfo.Name)
                         {
                             invokeCallback(messageInfo.Callback, parseCommandResponse(message, notificationOutput));
-                            notificationOutput = null;
                         }
                     }
 

@@ -63,9 +63,17 @@ namespace ApcAgentApi
             {
                 if (!disposing)
                 {
-                    // A zero-byte read means the remote side has closed the connection; no data is
-                    // passed on, but a new read is still started.
-                    read = sslStream.EndRead(ar);
+                    // A zero-byte read means the remote side has closed the connection; a failed
+                    // read (a reset or broken connection) counts as one. Then no data is passed on
+                    // and no new read is started.
+                    try
+                    {
+                        read = sslStream.EndRead(ar);
+                    }
+                    catch (Exception)
+                    {
+                        read = 0;
+                    }
                     if (read > 0)
                     {
                         // Decoding uses the system's default code page, so a multi-byte character
@@ -74,15 +82,15 @@ namespace ApcAgentApi
                         // gotData runs while the lock is held, so a handler that calls Dispose
                         // from another thread will block until it returns.
                         gotData(str);
-                    }
-                    try
-                    {
-                        // An exception when starting the next read is swallowed, so reading simply
-                        // stops with no notice.
-                        sslStream.BeginRead(readBuffer, 0, readBufferSize, new AsyncCallback(readCallback), null);
-                    }
-                    catch (Exception)
-                    {
+                        try
+                        {
+                            // An exception when starting the next read is swallowed, so reading simply
+                            // stops with no notice.
+                            sslStream.BeginRead(readBuffer, 0, readBufferSize, new AsyncCallback(readCallback), null);
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
     }

@@ -16,7 +16,9 @@ namespace ApcAgentApi.Enums
         [StringValue("T")]
         Time            =3,
         [StringValue("$")]
-        Decimal         =4
+        Decimal         =4,
+        [StringValue("UNKNOWN CODE")]
+        UnknownCode     =5
 
     }
 }

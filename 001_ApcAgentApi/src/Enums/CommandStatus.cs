@@ -6,6 +6,7 @@ namespace ApcAgentApi.Enums
     public enum CommandStatus
     {
         [StringValue("0")]Success,
-        [StringValue("1")]Fail
+        [StringValue("1")]Fail,
+        [StringValue("UNKNOWN CODE")]UnknownCode
     }
 }

@@ -11,6 +11,7 @@ namespace ApcAgentApi.Enums
         [StringValue("D")]Data,
         [StringValue("R")]Response,
         [StringValue("N")]Notification,
-        [StringValue("B")]Busy
+        [StringValue("B")]Busy,
+        [StringValue("UNKNOWN CODE")]UnknownCode
     }
 }
