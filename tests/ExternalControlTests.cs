@@ -33,6 +33,8 @@ namespace Tests
             public readonly string Id;
             public readonly bool Fails;
             public readonly BlockingCollection<object[]> Events = new BlockingCollection<object[]>();
+            /// <summary>Runs inside the session's OnNewEvent, before the event is recorded.</summary>
+            public Action OnEvent;
 
             public Session(string id, bool fails = false) : base(typeof(IContextChannel))
             {
@@ -49,6 +51,8 @@ namespace Tests
                 IMethodCallMessage call = (IMethodCallMessage)msg;
                 if (call.MethodName == "OnNewEvent")
                 {
+                    if (OnEvent != null)
+                        OnEvent();
                     Events.Add(call.Args);
                     if (Fails)
                         return new ReturnMessage(new CommunicationObjectFaultedException("channel faulted"), call);
@@ -115,6 +119,14 @@ namespace Tests
             Assert.False(server.IsAlive("bad"));
             Assert.True(server.IsAlive("good"));
             Assert.False(bad.Events.TryTake(out received, 500));
+
+            Session late = new Session("late"), after = new Session("after");
+            late.SubscribeTo(server);
+            after.SubscribeTo(server);
+            good.OnEvent = () => server.Unsubscribe("late");
+            server.SendMessageToExternalController(EventType.AgentOffJob, null);
+            Assert.True(after.Events.TryTake(out received, 5000));
+            Assert.Empty(late.Events);
         }
 
         [Fact]

@@ -40,18 +40,20 @@ namespace ApcAgentExternalControl
         }
 
         /// <summary>
-        /// Runs on its own thread without holding the subscribers lock, so it iterates over a key
-        /// snapshot.
+        /// Runs on its own thread without holding the subscribers lock while it calls back, so it
+        /// iterates over a key snapshot taken under the lock.
         /// </summary>
         private void sendMessageToExternalControllerThread(EventType eventType, string[] parameters)
         {
             IApcAgentCallback callback = null;
+            String[] keys;
 
-            foreach (String key in subscribers.Keys.ToArray())
+            lock (subscribers) { keys = subscribers.Keys.ToArray(); }
+            foreach (String key in keys)
             {
-                // A key removed by Unsubscribe after the snapshot would make this lookup throw,
-                // and that exception is not caught.
-                callback = subscribers[key];
+                // A key removed by Unsubscribe after the snapshot is not found, which leaves
+                // callback null, so that subscriber is skipped.
+                lock (subscribers) { subscribers.TryGetValue(key, out callback); }
 
                 if (callback != null)
                 {
@@ -67,7 +69,7 @@ namespace ApcAgentExternalControl
                         controller.ExternalControllerLogAction(e.ToString());
 
                         if (callback != null)
-                            lock (subscribersToRemove) { subscribersToRemove.Add(key); }
+                            lock (subscribers) { subscribersToRemove.Add(key); }
                     }
                 }
             }
