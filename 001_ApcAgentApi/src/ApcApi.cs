@@ -160,8 +160,8 @@ namespace ApcAgentApi
         /// </summary>
         public void AddNotificationHandler(string msgType, Action<MessageOutput> handler)
         {
-            CallbackInfo<MessageOutput> ph = notificationHandlers.FirstOrDefault(mh => mh.Name == msgType);
-            if (ph != null)
+            CallbackInfo<MessageOutput> existingHandler = notificationHandlers.FirstOrDefault(mh => mh.Name == msgType);
+            if (existingHandler != null)
                 throw new ArgumentException("Message handler for " + msgType + " already exists");
             notificationHandlers.Add(new CallbackInfo<MessageOutput>(msgType, handler));
         }
@@ -172,8 +172,8 @@ namespace ApcAgentApi
         /// </summary>
         public void AddMessageResponseHandler(string msgType, Action<MessageOutput> handler)
         {
-            CallbackInfo<MessageOutput> ph = messageResponseHandlers.FirstOrDefault(mh => mh.Name == msgType);
-            if (ph != null)
+            CallbackInfo<MessageOutput> existingHandler = messageResponseHandlers.FirstOrDefault(mh => mh.Name == msgType);
+            if (existingHandler != null)
                 throw new ArgumentException("Message handler for " + msgType + " already exists");
             messageResponseHandlers.Add(new CallbackInfo<MessageOutput>(msgType, handler));
         }
@@ -491,8 +491,6 @@ namespace ApcAgentApi
                 Print("SendMessage: ssl send");
 
                 {
-                    List<string> notificationOutput = new List<string>();
-
                     while (true)
                     {
                         // Timing out yields a Fail result with NoResponseFromApc, not an
